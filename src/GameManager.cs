@@ -313,7 +313,7 @@ public class GameManager : IInputReceivable, IServiceProvider
 	{
 		int numberOfLevel = Util.GetNumeroFase(); 
 		GameData.GetInstance().SetLevelState(numberOfLevel, (Enums.LevelStates)stars);
-		if(numberOfLevel + 1 < GameData.GetInstance().levelStates.Length)
+		if(numberOfLevel + 1 <= GameData.GetInstance().levelStates.Length)
 			GameData.GetInstance().SetLevelState (numberOfLevel + 1, Enums.LevelStates.Unlocked_NoStars);
 		Serializador.SerializeGameDataToXML(GameData.GetInstance());
 	}

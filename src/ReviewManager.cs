@@ -39,7 +39,7 @@ public static class ReviewManager
 			// the level is spent even if the player has already reviewed.
 			if (!AlreadySawLevelReview(currentLevel) && !AlreadyReviewed())
 			{
-				PopUp2BtnBehaviour popUp = LayerManager.Instance.AddLayerOnTop(LayerManager.Layers.PopUp2Btn, isClosable: true).GetComponent<PopUp2BtnBehaviour>();
+				PopUp2BtnBehaviour popUp = LayerManager.Instance.AddLayerOnTop(LayerManager.Layers.PopUp2Btn, addOverlayOn: true).GetComponent<PopUp2BtnBehaviour>();
 				popUp.Activate(message1, "OK!", () =>
 				                       {
 					// The accept path opens the store redirect and sets the reviewed flag, which

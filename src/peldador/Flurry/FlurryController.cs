@@ -17,7 +17,7 @@ namespace peldador.Flurry
         /// <summary>
         /// Set isTimed to true only if EndTimedEvent will later be called with the same name.
         /// </summary>
-        public static void LogEvent(string eventName, bool isTimed)
+        public static void LogEvent(string eventName, bool isTimed = false)
         {
             FlurryAndroid.logEvent(eventName, isTimed);
         }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a class that ServiceManager can hold.
+/// </summary>
+public interface IServiceProvider
+{
+}

@@ -1,0 +1,9 @@
+namespace peldador.Ads
+{
+	/// <summary>
+	/// Marks an ad network.
+	/// </summary>
+	public interface INetwork
+	{
+	}
+}
