@@ -64,6 +64,9 @@ public static class Player
 	/// </summary>
 	public static void Boot()
 	{
+		// The game keeps Preferences.xml in .NET's Personal folder ($HOME/Documents here), which
+		// .NET reports as "" (the working folder) while it is missing.
+		Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
 		Scenes.Register();
 		Application.LoadLevel("Start");
 		Frames(SETTLE_FRAMES);

@@ -45,8 +45,8 @@ namespace UnityEngine
 
         #region Host API
 
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested { get; internal set; }
+        /// <summary>Set by Application.Quit; the host may clear it.</summary>
+        public static bool QuitRequested { get; set; }
 
         /// <summary>
         /// Application.LoadLevel(name) runs build, which makes the scene's objects; Awake waits
@@ -479,7 +479,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        private static string mPersistentDataPath = CreateDirectory(Path.Combine(Path.GetTempPath(), "UnityStandIn-" + Environment.ProcessId));
+        private static string mPersistentDataPath;
 
         public static string loadedLevelName { get; internal set; } = string.Empty;
 
@@ -493,7 +493,7 @@ namespace UnityEngine
         /// <summary>The folder is made if missing; PlayerPrefs re-read their file when it changes.</summary>
         public static string persistentDataPath
         {
-            get { return mPersistentDataPath; }
+            get { return mPersistentDataPath ?? (mPersistentDataPath = CreateDirectory(Path.Combine(Path.GetTempPath(), "UnityStandIn-" + Environment.ProcessId))); }
             set { mPersistentDataPath = CreateDirectory(value); }
         }
 

@@ -8,9 +8,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        internal const float Deg2Rad = (float)Math.PI / 180f;
 
         public static float Abs(float value) { return Math.Abs(value); }
         public static int Abs(int value) { return Math.Abs(value); }
@@ -20,11 +18,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
         public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8f);
-        }
     }
 
     #endregion
@@ -73,11 +66,6 @@ namespace UnityEngine
                 float length = magnitude;
                 return length > 1e-5f ? this / length : zero;
             }
-        }
-
-        public void Normalize()
-        {
-            this = normalized;
         }
 
         public static float Dot(Vector3 a, Vector3 b)
@@ -196,38 +184,9 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
 
-        // Unity's order: around z, then x, then y.
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1f, 0f, 0f)) * AngleAxis(z, Vector3.forward);
-        }
-
         public static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, this, Vector3.one);
-                float sinX = Math.Clamp(-m.m12, -1f, 1f);
-                float ex = (float)Math.Asin(sinX);
-                float ey;
-                float ez;
-                if (Math.Abs(sinX) < 0.99999f)
-                {
-                    ey = (float)Math.Atan2(m.m02, m.m22);
-                    ez = (float)Math.Atan2(m.m10, m.m11);
-                }
-                else
-                {
-                    ey = (float)Math.Atan2(-m.m20, m.m00);
-                    ez = 0f;
-                }
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-            }
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -250,12 +209,6 @@ namespace UnityEngine
         {
             float length = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
-        }
-
-        private static float Degrees(float radians)
-        {
-            float degrees = radians * Mathf.Rad2Deg % 360f;
-            return degrees < 0f ? degrees + 360f : degrees;
         }
     }
 
@@ -380,7 +333,7 @@ namespace UnityEngine
         {
             float along = Vector3.Dot(ray.direction, mNormal);
             float toPlane = -Vector3.Dot(ray.origin, mNormal) - mDistance;
-            if (Mathf.Approximately(along, 0f))
+            if (Math.Abs(along) < 1e-6f)
             {
                 enter = 0f;
                 return false;
@@ -407,7 +360,6 @@ namespace UnityEngine
 
         public Vector3 center { get { return mCenter; } }
         public Vector3 size { get { return mExtents * 2f; } }
-        public Vector3 extents { get { return mExtents; } }
         public Vector3 min { get { return mCenter - mExtents; } }
         public Vector3 max { get { return mCenter + mExtents; } }
 
@@ -424,15 +376,6 @@ namespace UnityEngine
         {
             Encapsulate(bounds.min);
             Encapsulate(bounds.max);
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
         }
 
         public bool IntersectRay(Ray ray, out float distance)

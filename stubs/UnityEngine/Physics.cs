@@ -218,12 +218,11 @@ namespace UnityEngine
     #region Camera
 
     /// <summary>
-    /// Looks along +z from its position; pixel (0, 0) is the bottom-left of the screen and its
+    /// Orthographic, looking along +z from its position; pixel (0, 0) is the bottom-left of the screen and its
     /// centre is the camera's position.
     /// </summary>
     public class Camera : Behaviour
     {
-        [SerializeField] private bool mOrthographic = true;
         [SerializeField] private float mOrthographicSize = 3.2f;
 
         /// <summary>The first live, active and enabled camera.</summary>
@@ -240,12 +239,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public bool orthographic
-        {
-            get { return mOrthographic; }
-            set { mOrthographic = value; }
         }
 
         /// <summary>Half the view's height in world units.</summary>

@@ -273,7 +273,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Plays until Stop once it has a clip.</summary>
+    /// <summary>A clip once played goes on playing: clips have no length here.</summary>
     public class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip mClip;
@@ -307,11 +307,6 @@ namespace UnityEngine
         public void Play()
         {
             mPlaying = mClip != null;
-        }
-
-        public void Stop()
-        {
-            mPlaying = false;
         }
     }
 

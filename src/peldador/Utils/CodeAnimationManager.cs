@@ -78,6 +78,7 @@ namespace peldador.Utils
                     // Finished animations are removed here. Paused ones are not ticked because
                     // they are not in the active list.
                     mActiveAnimationsList.RemoveAt(i);
+                    i--;
                 }
             }
         }
