@@ -545,12 +545,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
 
-        /// <summary>Scaled seconds since the first frame.</summary>
-        public static float time
-        {
-            get { return (float)mTime; }
-        }
-
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float step)

@@ -155,64 +155,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        [SerializeField] private Vector3 mCenter = Vector3.zero;
-        [SerializeField] private float mRadius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return mCenter; }
-            set { mCenter = value; }
-        }
-
-        public float radius
-        {
-            get { return mRadius; }
-            set { mRadius = value; }
-        }
-
-        public override Bounds bounds
-        {
-            get { return new Bounds(WorldCenter(mCenter), Vector3.one * (2f * WorldRadius)); }
-        }
-
-        private float WorldRadius
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                return mRadius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
-            }
-        }
-
-        internal override bool Intersect(Ray ray, out float distance)
-        {
-            Vector3 offset = ray.origin - WorldCenter(mCenter);
-            float radius = WorldRadius;
-            float along = Vector3.Dot(offset, ray.direction);
-            float outside = Vector3.Dot(offset, offset) - radius * radius;
-            float discriminant = along * along - outside;
-            distance = 0f;
-            if (discriminant < 0f)
-            {
-                return false;
-            }
-            float root = Mathf.Sqrt(discriminant);
-            if (-along + root < 0f)
-            {
-                return false;
-            }
-            distance = Math.Max(-along - root, 0f);
-            return true;
-        }
-
-        internal override float DistanceTo(Vector3 point)
-        {
-            return Math.Max((point - WorldCenter(mCenter)).magnitude - WorldRadius, 0f);
-        }
-    }
-
     #endregion
 
     #region Camera

@@ -125,12 +125,6 @@ namespace UnityEngine
             set { mLocalPosition = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return mLocalRotation; }
-            set { mLocalRotation = value; }
-        }
-
         public Vector3 localScale
         {
             get { return mLocalScale; }
