@@ -59,7 +59,7 @@ public static class Unibiller
     public static PurchasableItem GetPurchasableItemById(string id)
     {
         Debug.Log("Unibiller.GetPurchasableItemById " + id);
-        return Array.Find(mInventory, item => item.Id == id);
+        return Item(id);
     }
 
     public static void initiatePurchase(string id)
@@ -77,7 +77,7 @@ public static class Unibiller
     /// <summary>Test-only: the user pays for the item.</summary>
     public static void MarkBought(string id)
     {
-        PurchasableItem item = Array.Find(mInventory, candidate => candidate.Id == id);
+        PurchasableItem item = Item(id);
         if (item == null)
         {
             throw new ArgumentException("Unknown item " + id, "id");
@@ -88,6 +88,11 @@ public static class Unibiller
         {
             onPurchaseComplete(item);
         }
+    }
+
+    private static PurchasableItem Item(string id)
+    {
+        return Array.Find(mInventory, item => item.Id == id);
     }
 
     private static void Enqueue(string id)
@@ -103,8 +108,9 @@ public static class Unibiller
 
     internal static void AnswerPending()
     {
-        List<KeyValuePair<string, int>> due = mPending.FindAll(request => request.Value < Time.frameCount);
-        mPending.RemoveAll(request => request.Value < Time.frameCount);
+        Predicate<KeyValuePair<string, int>> isDue = request => request.Value < Time.frameCount;
+        List<KeyValuePair<string, int>> due = mPending.FindAll(isDue);
+        mPending.RemoveAll(isDue);
         foreach (KeyValuePair<string, int> request in due)
         {
             if (request.Key == null)
@@ -120,7 +126,7 @@ public static class Unibiller
                 Debug.Log("Unibiller purchase failed " + request.Key);
                 if (onPurchaseFailed != null)
                 {
-                    onPurchaseFailed(Array.Find(mInventory, item => item.Id == request.Key));
+                    onPurchaseFailed(Item(request.Key));
                 }
             }
         }
