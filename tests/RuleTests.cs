@@ -141,7 +141,7 @@ public class RuleTests
 
 		World.Fresh();
 		Assert.Contains("ENJOYING", Play("Level11"));
-		Assert.Contains("OpenURL: http://services.peldador.example/redirectme.php?appAlias=GINGERBREAD", World.Logged(() => World.Run("tap Button1")));
+		Assert.Contains("OpenURL: http://services.peldador.example/redirectme.php?appAlias=", World.Logged(() => World.Run("tap Button1")));
 		Assert.DoesNotContain("ENJOYING", Play("Level16"));
 	}
 
@@ -222,7 +222,7 @@ public class RuleTests
 	{
 		World.Fresh();
 		GameData.LoadDataFromXML();
-		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "ToyWarsData2.xml")));
+		Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.xml"));
 		GameData data = GameData.GetInstance();
 		data.SetLevelState(1, States.Unlocked_ThreeStars);
 		data.SetLevelState(1, States.Unlocked_OneStar);

@@ -34,7 +34,7 @@ public static class Unibiller
     {
         new PurchasableItem("Parabola", "$0.99"),
         new PurchasableItem("NoAds", "$1.99"),
-        new PurchasableItem("br.com.teltemex.toywars.yellowcampaign", "$2.99"),
+        new PurchasableItem(Constantes.GOLDEN_SOLDIERS_LEVEL_PACK, "$2.99"),
     };
 
     // A pending request: the item id for a purchase, null for a restore.
