@@ -46,7 +46,8 @@ public static class Program
 }
 
 /// <summary>
-/// The commands of the start, one a line: tap NAME, drag X1 Y1 X2 Y2, key NAME, wait SECONDS, show.
+/// The commands of the start, one a line: tap NAME, drag X1 Y1 X2 Y2, down X Y, move X Y, up X Y,
+/// key NAME, wait SECONDS, show.
 /// </summary>
 public static class Player
 {
@@ -97,6 +98,11 @@ public static class Player
 				Pointer(true, Pixel(words[3], words[4]));
 				Pointer(false, Pixel(words[3], words[4]));
 				break;
+			case "down":
+			case "move":
+			case "up":
+				Pointer(words[0] != "up", Pixel(words[1], words[2]));
+				break;
 			case "key":
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 				Frames(1);
@@ -116,7 +122,8 @@ public static class Player
 
 	/// <summary>
 	/// The scene's name, each active object with an enabled renderer or a text by its path with its
-	/// text, sprite frame or line points, then the clips playing.
+	/// text, sprite frame or line points, its direction when it isn't straight up and its sprite's x
+	/// scale when it isn't 1, then the clips playing.
 	/// </summary>
 	public static string Show()
 	{
@@ -136,6 +143,8 @@ public static class Player
 				LineRenderer line = renderer as LineRenderer;
 				screen.Append(Path(gameObject.transform)
 					+ (sprite != null ? " #" + sprite.spriteId : "")
+					+ (gameObject.transform.up != Vector3.up ? " up " + gameObject.transform.up : "")
+					+ (sprite != null && sprite.scale.x != 1f ? " scale " + sprite.scale.x.ToString("0.##", CultureInfo.InvariantCulture) : "")
 					+ (line != null ? " " + line.vertexCount + " points to " + line.GetPosition(line.vertexCount - 1) : "") + "\n");
 			}
 			AudioSource source = gameObject.GetComponent<AudioSource>();

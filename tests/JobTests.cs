@@ -120,16 +120,10 @@ public class JobTests
 	public void HeldDragTurnsCannonAndDrawsArc()
 	{
 		World.Go("Level3");
-		Engine.SetPointer(true, new Vector3(300f, 450f, 0f));
-		Player.Frames(1);
-		Engine.SetPointer(true, new Vector3(380f, 610f, 0f));
-		Player.Frames(1);
-		Vector3 up = ServiceManager.Instance.Get<GameManager>().mCurrentCannon.transform.up;
-		Assert.True(Mathf.Abs(up.x - 0.7071f) < 0.001f && Mathf.Abs(up.y - 0.7071f) < 0.001f, up.ToString());
-		Assert.Matches("\nAimParabolaComponent [0-9]{2,3} points to " + (CompleteProjectileTrajectory.Active ? "\\(4\\.1, -0\\.5," : "\\(-0\\.3, 2\\.1,"), Player.Show());
-		Engine.SetPointer(false, new Vector3(380f, 610f, 0f));
-		Player.Frames(1);
-		Assert.DoesNotContain("AimParabolaComponent", Player.Show());
+		string screen = World.Run("down 300 450", "move 380 610", "show");
+		Assert.Contains("\nCannon #0 up (0.7, 0.7, 0.0)\n", screen);
+		Assert.Matches("\nAimParabolaComponent [0-9]{2,3} points to " + (CompleteProjectileTrajectory.Active ? "\\(4\\.1, -0\\.5," : "\\(-0\\.3, 2\\.1,"), screen);
+		Assert.DoesNotContain("AimParabolaComponent", World.Run("up 380 610", "show"));
 	}
 
 	[Fact]
