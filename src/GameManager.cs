@@ -151,7 +151,7 @@ public class GameManager : IInputReceivable, IServiceProvider
 
 	/// <summary>
 	/// The 2.5 s delay lets the explosion settle. With shots left, a board emptied of allies loses
-	/// and one emptied of enemies wins.
+	/// and one emptied only of enemies wins.
 	/// </summary>
 	private IEnumerator WaitToCheckEndLevel()
 	{
@@ -165,8 +165,7 @@ public class GameManager : IInputReceivable, IServiceProvider
 			{
 				this.EndLevel(false);
 			}
-
-			if (sProvider.TotalEnemies == 0)
+			else if (sProvider.TotalEnemies == 0)
 			{
 				this.EndLevel(true);
 			}
@@ -223,12 +222,19 @@ public class GameManager : IInputReceivable, IServiceProvider
 		{
 			this.Finished = true;
 			LayerManager.Instance.AddLayerOnTop(mEndLevel, true);
-			SoundFxManager.Instance.PlayVitoria();
+			if (success)
+			{
+				SoundFxManager.Instance.PlayVitoria();
+			}
+			else
+			{
+				SoundFxManager.Instance.PlayDerrota();
+			}
 		}
 	}
 	/// <summary>
 	/// With no enemies left, the level is won only if the allies' share reaches the one-star
-	/// threshold.
+	/// threshold; else it is lost.
 	/// </summary>
 	private IEnumerator CheckWin()
 	{
@@ -250,12 +256,11 @@ public class GameManager : IInputReceivable, IServiceProvider
 			}
 			else
 			{
-				Debug.LogError("GameManager - CheckWin");
+				this.EndLevel(false);
 			}
 		}
 		else
 		{
-			SoundFxManager.Instance.PlayDerrota();
 			this.EndLevel(false); 
 		}
 	}

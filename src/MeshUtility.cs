@@ -157,7 +157,7 @@ public static class MeshUtility
 
     /// <summary>
     /// Combines all of the children that have a MeshFilter & MeshRenderer by combining all of their
-    /// meshes (world space) and assigning them to the parent GameObject. Does not actually delete the children or other components.
+    /// meshes (in the parent's space) and assigning them to the parent GameObject. Does not actually delete the children or other components.
     /// </summary>
     public static void CombineChildren(GameObject parent, bool ignoreSelf = false, bool includeInactive = false)
     {
@@ -177,7 +177,7 @@ public static class MeshUtility
             select new CombineInstance()
             {
                 mesh = filter.sharedMesh,
-                transform = filter.transform.localToWorldMatrix
+                transform = parent.transform.worldToLocalMatrix * filter.transform.localToWorldMatrix
             };
         CombineInstance[] combines = combinesIE.ToArray();
 
@@ -198,12 +198,12 @@ public static class MeshUtility
         }
         
         // Combine meshes (based instances of child mesh filter and transform)
-        Mesh parentMesh = parentFilter.sharedMesh;
-        // Cleared first so a reused parent mesh does not keep earlier geometry.
-        parentMesh.Clear();
+        // A new mesh, so the parent's own mesh can be one of the sources.
+        Mesh parentMesh = new Mesh();
         parentMesh.CombineMeshes(combines);
         parentMesh.Optimize();
         parentMesh.RecalculateBounds();
+        parentFilter.sharedMesh = parentMesh;
 
         // Combine together the materials of all of the child renderers (make sure they're not null)
         IEnumerable<MeshRenderer> renderersIE = parent.GetComponentsInChildren<MeshRenderer>(includeInactive);
@@ -222,7 +222,7 @@ public static class MeshUtility
         // Toggling active off and back restores the prior state while refreshing the renderer with
         // the new mesh.
         bool activeState = parent.active;
-        parent.SetActiveRecursively(false);
+        parent.active = false;
         parent.active = activeState;
 
     }

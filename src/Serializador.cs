@@ -50,17 +50,11 @@ public class Serializador
         return Path.Combine(Application.persistentDataPath, FILE_NAME);
     }
 
-    /// <summary>
-    /// A throw inside Deserialize skips Dispose, leaving the reader open.
-    /// </summary>
     private static GameData CreateFromFile()
     {
-        TextReader textReader = File.OpenText(GetFilePath());
-
-        GameData config = (GameData)serializer.Deserialize(textReader);
-
-        textReader.Dispose();
-
-        return config;
+        using (TextReader textReader = File.OpenText(GetFilePath()))
+        {
+            return (GameData)serializer.Deserialize(textReader);
+        }
     }
 }

@@ -61,8 +61,9 @@ public static class Util
 
     public static bool IsNumeric(this System.ValueType value)
     {
-        // Int16 and Char are not in this list, so they report as not numeric.
+        // Char is not in this list, so it reports as not numeric.
         return value is Byte
+               || value is Int16
                || value is Int32
                || value is Int64
                || value is SByte
@@ -84,6 +85,7 @@ public static class Util
     public static bool IsInteger(this System.ValueType value)
     {
         return value is Byte
+               || value is Int16
                || value is Int32
                || value is Int64
                || value is SByte

@@ -161,26 +161,32 @@ public class GameplayTests
 	{
 		World.Fresh();
 		const string MISS = "drag 300 450 110 340", KILL = "drag 300 450 380 610";
-		foreach ((string[] shots, string killed, bool won) in new[]
+		string[] none = new string[0], both = { "Enemy", "Ally" };
+		foreach ((string[] shots, string[] killed, bool won) in new[]
 		{
-			(new[] { MISS, MISS, MISS }, "", false),
-			(new[] { MISS, MISS, KILL }, "", true),
-			(new string[0], "Ally", false),
-			(new string[0], "Enemy", true),
+			(new[] { MISS, MISS, MISS }, none, false),
+			(new[] { MISS, MISS, KILL }, none, true),
+			(new[] { MISS, MISS, MISS }, both, false),
+			(none, new[] { "Ally" }, false),
+			(none, new[] { "Enemy" }, true),
+			(none, both, false),
 		})
 		{
 			World.Go("Level3");
-			for (int i = 1; killed != "" && i <= 3; i++)
-			{
-				GameObject.Find(killed + i).GetComponent<Soldier>().Explode();
-			}
 			foreach (string shot in shots)
 			{
 				World.Run(shot, "wait 0.5");
 			}
+			foreach (string side in killed)
+			{
+				for (int i = 1; i <= 3; i++)
+				{
+					GameObject.Find(side + i).GetComponent<Soldier>().Explode();
+				}
+			}
 			Assert.Equal(shots.Length == 0, Manager().mCurrentCannon.RemainingShots > 0);
 			Assert.False(Manager().Finished);
-			World.Run("wait 5");
+			Assert.Contains("playing " + (won ? "Vitoria" : "Derrota") + "\n", World.Run("wait 5", "show"));
 			Assert.True(Manager().Finished);
 			Assert.Equal(won, Manager().IsLevelSucessful);
 		}

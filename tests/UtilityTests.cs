@@ -43,7 +43,11 @@ public class UtilityTests
 		MeshUtility.CombineChildren(plane, true);
 		Assert.Same(other.renderer.sharedMaterial, plane.renderer.sharedMaterial);
 		Assert.Equal(4, MeshOf(plane).vertices.Length);
-		Assert.Equal(new Vector3(4f, 0f, 0f), MeshOf(plane).bounds.min);
+		Assert.Equal(new Vector3(2f, 0f, 0f), MeshOf(plane).bounds.min);
+		MeshUtility.CombineChildren(plane);
+		Assert.Equal(8, MeshOf(plane).vertices.Length);
+		Assert.Equal(new Vector3(2f, 0f, 0f), MeshOf(plane).bounds.min);
+		Assert.True(other.activeSelf);
 		Object.Destroy(plane);
 	}
 
@@ -55,7 +59,7 @@ public class UtilityTests
 		Assert.Equal(new[] { 0, 1, -1 }, new[] { 1.0005f.Compare(1f), 2f.Compare(1f), 1f.Compare(2f) });
 		Assert.Equal(new[] { true, true, false, false }, new[] { 5.Between(3, 7), 5.Between(7, 3), 3.Between(3, 7), 7.Between(7, 3) });
 		Assert.Equal(new[] { true, true, false }, new[] { 5f.Between(3f, 7f), 5f.Between(7f, 3f), 7f.Between(3f, 7f) });
-		Assert.Equal(new[] { true, true, false, false }, new[] { 5.IsNumeric(), 2.5.IsNumeric(), ((short)5).IsNumeric(), 'c'.IsNumeric() });
+		Assert.Equal(new[] { true, true, true, false }, new[] { 5.IsNumeric(), 2.5.IsNumeric(), ((short)5).IsNumeric(), 'c'.IsNumeric() });
 		Assert.Equal(new[] { true, false, true, false }, new[] { 2.5f.IsFloat(), 5.IsFloat(), 5L.IsInteger(), 2.5m.IsInteger() });
 
 		int runs = 0;
@@ -108,6 +112,12 @@ public class UtilityTests
 			scales.Add(target.transform.localScale.x);
 			alphas.Add(renderer.material.color.a);
 		}
+		CodeAnimationManager.Instance.PauseAnimation(alpha);
+		CodeAnimationManager.Instance.ActivateAnimation(alpha, new object[] { target });
+		CodeAnimationManager.Instance.ResumeAnimation(alpha);
+		Engine.Frame(0.25f);
+		Engine.Frame(0.25f);
+		Assert.Equal(0.75f, renderer.material.color.a);
 		CodeAnimationManager.Instance.StopAndRemoveAnimation(alpha);
 		Assert.Equal(new[] { 1f, 1.5f, 2f, 2.5f, 3f, 4f, 4f }, scales);
 		Assert.Equal(1, ended);

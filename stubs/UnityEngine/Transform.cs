@@ -164,6 +164,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Undoes each level's translation, rotation and scale, from the root down.</summary>
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 inverseScale = new Vector3(Divide(1f, mLocalScale.x), Divide(1f, mLocalScale.y), Divide(1f, mLocalScale.z));
+                Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, inverseScale)
+                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(mLocalRotation), Vector3.one)
+                    * Matrix4x4.TRS(Vector3.zero - mLocalPosition, Quaternion.identity, Vector3.one);
+                return mParent is null ? local : local * mParent.worldToLocalMatrix;
+            }
+        }
+
         public Vector3 TransformPoint(Vector3 position)
         {
             return localToWorldMatrix.MultiplyPoint3x4(position);

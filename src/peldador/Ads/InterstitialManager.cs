@@ -49,9 +49,7 @@ namespace peldador.Ads
         
         private static void sInterstitialNetwork_OnFailToGetInterstitialAd()
         {
-                // The counter is never incremented here, so the check depends only on
-                // sNumberOfFailsToRetry.
-                if (sActualNumberOfFailures >= sNumberOfFailsToRetry)
+                if (++sActualNumberOfFailures >= sNumberOfFailsToRetry)
                 {
                     sActualNumberOfFailures = 0;
                     sInterstitialNetwork.Initialize();

@@ -63,6 +63,7 @@ namespace peldador.Utils
             if (!mActiveAnimationsList.Contains(anim))
             {
                 anim.ActivateAnimation(objs);
+                mPausedAnimationsList.Remove(anim);
                 mActiveAnimationsList.Add(anim);
             }
         }
