@@ -182,12 +182,9 @@ namespace UnityEngine
             return localToWorldMatrix.MultiplyPoint3x4(position);
         }
 
-        /// <summary>Undoes each level's scale, rotation and translation, from the root down.</summary>
         private Vector3 WorldToLocal(Vector3 world)
         {
-            Vector3 point = mParent is null ? world : mParent.WorldToLocal(world);
-            point = Quaternion.Inverse(mLocalRotation) * (point - mLocalPosition);
-            return new Vector3(Divide(point.x, mLocalScale.x), Divide(point.y, mLocalScale.y), Divide(point.z, mLocalScale.z));
+            return worldToLocalMatrix.MultiplyPoint3x4(world);
         }
 
         private static float Divide(float value, float scale)
