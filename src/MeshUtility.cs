@@ -187,7 +187,6 @@ public static class MeshUtility
         if (parentFilter == null)
         {
             parentFilter = parent.AddComponent<MeshFilter>();
-            parentFilter.sharedMesh = new Mesh();
         }
 
         // Add Mesh Renderer to parent if necessary
