@@ -75,7 +75,7 @@ public static class MeshUtility
             vertices = PLANE_VERTICES.Select(vertex => vertex - anchorOffset).ToArray(),
             uv = PLANE_UV,
             triangles = PLANE_INDICES,
-            normals = IEnumerableExtensions.Repeat(Vector3.up, PLANE_VERTICES.Length).ToArray(),            
+            normals = Enumerable.Repeat(Vector3.up, PLANE_VERTICES.Length).ToArray(),            
         };
         planeMesh.Optimize();
         planeMesh.RecalculateBounds();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
@@ -104,7 +105,7 @@ public static class Util
     public static IEnumerable<Transform> GetChildren(this Transform parent)
     {
         // Evaluation is deferred, so childCount is read when the sequence is enumerated.
-        return IEnumerableExtensions.Select<int, Transform>(IEnumerableExtensions.Range(0, parent.childCount), idx => parent.GetChild(idx));
+        return Enumerable.Range(0, parent.childCount).Select(idx => parent.GetChild(idx));
     }
 
     public static T GetComponent<T> (this Component component, bool force) where T : Component
@@ -180,7 +181,7 @@ public static class Util
     public static IEnumerable<Type> GetSubclasses (this Type parent, bool concreteOnly)
     {
         // Searches only the parent's own assembly. IsSubclassOf leaves out the parent type itself.
-        return IEnumerableExtensions.Where<Type>(parent.Assembly.GetTypes(), type => concreteOnly ? !type.IsAbstract && !type.IsInterface && type.IsSubclassOf(parent)
+        return parent.Assembly.GetTypes().Where(type => concreteOnly ? !type.IsAbstract && !type.IsInterface && type.IsSubclassOf(parent)
             : type.IsSubclassOf(parent));
     }
 
@@ -193,8 +194,8 @@ public static class Util
     {
         // Looks only in the interface's own assembly, and matches types that implement it directly
         // or by inheritance.
-        return IEnumerableExtensions.Where<Type>(parentInterface.Assembly.GetTypes(), type => concreteOnly ? !type.IsAbstract && !type.IsInterface && IEnumerableExtensions.Contains<Type>(type.GetInterfaces(), parentInterface)
-            : IEnumerableExtensions.Contains<Type>(type.GetInterfaces(), parentInterface));
+        return parentInterface.Assembly.GetTypes().Where(type => concreteOnly ? !type.IsAbstract && !type.IsInterface && type.GetInterfaces().Contains(parentInterface)
+            : type.GetInterfaces().Contains(parentInterface));
     }
 
     //========================================================================
