@@ -100,9 +100,8 @@ public class EndLevel : IInputReceivable
             if (gameManager.AlliesPercentage >= gameManager.OneStarPercentage)
             {
                 int nextLevel = Util.GetNumeroFase();
-                // Every 20th level goes back to the menu instead of on to the next, presumably
-                // because it ends a campaign block.
-                if (nextLevel % 20 == 0)
+                // The last level of a campaign goes back to the menu instead of on to the next.
+                if (nextLevel % Constantes.LEVEL_QUANTITY == 0)
                     Util.LoadScene("Menu");
                 else
                     Util.LoadScene("Level" + (nextLevel + 1));

@@ -12,7 +12,7 @@ public class GameManager : IInputReceivable, IServiceProvider
 	public event EventHandler<EventArgs> LastShotFired;
 	#endregion
 	#region Attributes
-	private const float MAX_RAYCAST_DISTANCE = 100f;
+	private const float MAX_PERCENTAGE = 100f;
 	[SerializeField] private GameObject mHUD;
 	[SerializeField] private GameObject mEndLevel;
 	[SerializeField] private float mOneStarPercentage;
@@ -109,7 +109,7 @@ public class GameManager : IInputReceivable, IServiceProvider
 	private void CalculateSoldierInitialPercentage()
 	{
 		SoldierProvider soldierProvider = ServiceManager.Instance.Get<SoldierProvider>(); 
-		this.soldierPercentage = MAX_RAYCAST_DISTANCE / soldierProvider.Count;
+		this.soldierPercentage = MAX_PERCENTAGE / soldierProvider.Count;
 		this.mAlliesPercentage = soldierProvider.TotalAllies * this.soldierPercentage;
 		this.mEnemiesPercentage = soldierProvider.TotalEnemies * this.soldierPercentage;
 		// Start subscribes before any listener added in later Start calls, so such listeners miss

@@ -63,7 +63,7 @@ public class MenuSelectCampaign : IInputReceivable
                 var ticketPreco = _ticketPreco.GetComponentInChildren<tk2dTextMesh>();
                 // The product id must match the id handled in
                 // PurchaseManager.HandlePurchaseSuccessful, or unlocking never fires.
-                ticketPreco.text = PurchaseManager.Instance.GetProductPrice("br.com.teltemex.toywars.yellowcampaign").ToUpperInvariant();
+                ticketPreco.text = PurchaseManager.Instance.GetProductPrice(Constantes.GOLDEN_SOLDIERS_LEVEL_PACK).ToUpperInvariant();
                 _botaoComprar.transform.localPosition = RIGHT_BUY_POSITION;
             }
 
@@ -79,7 +79,7 @@ public class MenuSelectCampaign : IInputReceivable
                 if (CampaignActivationManager.IsUnlocked(Enums.InitialLevelNumberOfCampaign.Yellow))
                     StartCampaign(Enums.InitialLevelNumberOfCampaign.Yellow);
                 else
-                    PurchaseManager.Instance.PurchaseProduct("br.com.teltemex.toywars.yellowcampaign");
+                    PurchaseManager.Instance.PurchaseProduct(Constantes.GOLDEN_SOLDIERS_LEVEL_PACK);
             });
 
             RegisterButtonAction(_botaoVoltar.name, (gameObject) => { }, (gameObject) =>

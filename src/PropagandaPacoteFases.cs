@@ -24,7 +24,7 @@ public class PropagandaPacoteFases : IInputReceivable
 			{
 			case Enums.InitialLevelNumberOfCampaign.Yellow:
 				{
-					inAppId = "br.com.teltemex.toywars.yellowcampaign";
+					inAppId = Constantes.GOLDEN_SOLDIERS_LEVEL_PACK;
 					break;
 				}
 			}

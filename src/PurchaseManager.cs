@@ -206,7 +206,7 @@ public class PurchaseManager
                     FlurryController.LogEvent("PurchasedRemoveAds");
                 }
                 break;
-            case "br.com.teltemex.toywars.yellowcampaign":
+            case Constantes.GOLDEN_SOLDIERS_LEVEL_PACK:
                 // Buying the yellow campaign also turns off ads.
                 AdActivationManager.Instance.DisableAds();
                 CampaignActivationManager.Unlock( Enums.InitialLevelNumberOfCampaign.Yellow );
