@@ -88,8 +88,8 @@ public class AimParabolaComponent : AimComponent
 	protected override void OnDraw()
 	{
 		// The same multiplier as the shot, so the preview matches the launch velocity.
-		var mForceMultiplier = ServiceManager.Instance.Get<AimAssistant>().ForceMultiplier;
-		Vector3[] points = GenerateCurve(this.Start, (this.End - this.Start) * mForceMultiplier).ToArray();
+		var forceMultiplier = ServiceManager.Instance.Get<AimAssistant>().ForceMultiplier;
+		Vector3[] points = GenerateCurve(this.Start, (this.End - this.Start) * forceMultiplier).ToArray();
 		int numberOfPoints = points.Length;
 		this.Line.SetVertexCount(numberOfPoints);
 		this.Line.SetWidth(LINE_WIDTH, LINE_WIDTH_END);

@@ -60,7 +60,6 @@ public class HUD : IInputReceivable
             gameManager.ChangeProjectileRadius(2);
        });
 
-        Star[] stars = GetComponentsInChildren<Star>();
         // Starts with size 3 (index 2) marked, which assumes the GameManager's default radius is
         // index 2.
         blankButtons[0].renderer.enabled = true;

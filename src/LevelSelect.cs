@@ -69,14 +69,14 @@ public class LevelSelect : IInputReceivable
                 RegisterButtonAction( "Level" + i, (gameObject) => {}, (gameobject) =>
                     {
                         SoundFxManager.Instance.PlayBotao();
-                        LevelBadge levelSelectComponent = gameobject.GetComponent<LevelBadge>();
-                        if (levelSelectComponent.NumeroFase == 1)
+                        LevelBadge levelBadge = gameobject.GetComponent<LevelBadge>();
+                        if (levelBadge.NumeroFase == 1)
                         {
                             Util.LoadScene("Tutorial");                            
                         }
                         else
                         {
-                            Util.LoadScene( "Level" + levelSelectComponent.NumeroFase );
+                            Util.LoadScene( "Level" + levelBadge.NumeroFase );
                         }
                     } );
             }

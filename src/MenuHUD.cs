@@ -68,8 +68,8 @@ public class MenuHUD : IInputReceivable
             if( Input.GetKeyDown( KeyCode.Escape ) && ! mIsQuitPopUpOpened )
             {                             
                     mIsQuitPopUpOpened = true;
-                    var layerManager = LayerManager.Instance.AddLayerOnTop( LayerManager.Layers.PopUp2Btn, true );
-                    layerManager.GetComponent<PopUp2BtnBehaviour>().Activate( "ARE YOU SURE YOU\nWANT TO QUIT THE GAME?", "YES",
+                    var popUp = LayerManager.Instance.AddLayerOnTop( LayerManager.Layers.PopUp2Btn, true );
+                    popUp.GetComponent<PopUp2BtnBehaviour>().Activate( "ARE YOU SURE YOU\nWANT TO QUIT THE GAME?", "YES",
                         () => Application.Quit(),
                         "NO", () => mIsQuitPopUpOpened = false );
             }            

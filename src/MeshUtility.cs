@@ -208,8 +208,8 @@ public static class MeshUtility
         IEnumerable<MeshRenderer> renderersIE = parent.GetComponentsInChildren<MeshRenderer>(includeInactive);
         if (ignoreSelf)
         {
-            var parentRenderer2 = parent.GetComponent<MeshRenderer>();
-            if (parentRenderer2 != null) renderersIE = renderersIE.Except(parentRenderer2);
+            var selfRenderer = parent.GetComponent<MeshRenderer>();
+            if (selfRenderer != null) renderersIE = renderersIE.Except(selfRenderer);
         }
         // Single throws unless all child renderers share exactly one non-null material.
         parentRenderer.sharedMaterial = renderersIE

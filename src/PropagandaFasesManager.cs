@@ -11,8 +11,8 @@ public static class PropagandaFasesManager
             if( CampaignActivationManager.IsUnlocked( campaign ) == false )
             {
                 var layer = LayerManager.Instance.AddLayerOnTop( LayerManager.Layers.CampaignAdvertisement, true );
-                var propagandaFasesManager = layer.GetComponent<PropagandaPacoteFases>();
-                propagandaFasesManager.CampaignToAdvertise = campaign;
+                var propagandaPacoteFases = layer.GetComponent<PropagandaPacoteFases>();
+                propagandaPacoteFases.CampaignToAdvertise = campaign;
                 return true;
             }
         }

@@ -33,7 +33,7 @@ public static class ReviewManager
 
 		if (mReviewLevels.Contains(currentLevel))
 		{
-			string message1 = "ARE YOU ENJOYING " + GAME_NAME + "?\nREVIEW IT AND HELP US!   =)";
+			string message = "ARE YOU ENJOYING " + GAME_NAME + "?\nREVIEW IT AND HELP US!   =)";
 			string btnLabel = "LATER";
 
 			// AlreadySawLevelReview runs first and marks the level as seen as a side effect, so
@@ -41,7 +41,7 @@ public static class ReviewManager
 			if (!AlreadySawLevelReview(currentLevel) && !AlreadyReviewed())
 			{
 				PopUp2BtnBehaviour popUp = LayerManager.Instance.AddLayerOnTop(LayerManager.Layers.PopUp2Btn, addOverlayOn: true).GetComponent<PopUp2BtnBehaviour>();
-				popUp.Activate(message1, "OK!", () =>
+				popUp.Activate(message, "OK!", () =>
 				                       {
 					// The accept path opens the store redirect and sets the reviewed flag, which
 					// blocks every later prompt.

@@ -38,8 +38,7 @@ public class StartScene : MonoBehaviour
 	    // up.
 	    if (!AdActivationManager.Instance.AdsDisabled)
         {
-            var bannerKind = AdMobBannerKind.SmartBannerLandscape;
-            AdmobController.CreateBanner(bannerKind, AdMobAdPositionType.BottomCenter);
+            AdmobController.CreateBanner(AdMobBannerKind.SmartBannerLandscape, AdMobAdPositionType.BottomCenter);
         }
 
         InterstitialManager.Initialize(new HeyzapNetwork(Constantes.HEYZAP_PUBLISHER_ID));

@@ -111,14 +111,12 @@ public static class Util
     public static T GetComponent<T> (this Component component, bool force) where T : Component
     {
         // The force argument has no effect; the result can be null.
-        T comp = component.GetComponent<T>();
-        return comp;
+        return component.GetComponent<T>();
     }
 
     public static T GetComponent<T> (this GameObject gameObject, bool force) where T : Component
     {
-        T comp = gameObject.GetComponent<T>();
-        return comp;
+        return gameObject.GetComponent<T>();
     }
     //========================================================================
     // Metodo para juntar arrays
