@@ -3,14 +3,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game (gaps.md part E, 1 to 12), played through the start's commands.
+/// What a player does, played through the start's commands.
 /// </summary>
 [Collection("World")]
-public class JobTests
+public class PlayTests
 {
 	const string Shot = "drag 300 450 380 610", AtAllies = "drag 300 450 317 547";
 
-	public JobTests()
+	public PlayTests()
 	{
 		World.Boot();
 	}
