@@ -206,7 +206,7 @@ public class PurchaseManager
                     FlurryController.LogEvent("PurchasedRemoveAds");
                 }
                 break;
-            case Constantes.GOLDEN_SOLDIERS_LEVEL_PACK:
+            case "br.com.teltemex.toywars.yellowcampaign":
                 // Buying the yellow campaign also turns off ads.
                 AdActivationManager.Instance.DisableAds();
                 CampaignActivationManager.Unlock( Enums.InitialLevelNumberOfCampaign.Yellow );
